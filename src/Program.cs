@@ -16,7 +16,7 @@ namespace ConsoleApp1
         {
            
             string u = "";
-            for (ulong i = 0; i < ulong.MaxValue; i++)
+            for (ulong i = 0; i < 4; i++)
             {
                 int x;//shitty encoding workaround
                 x = new Random().Next(Int32.MinValue, Int32.MaxValue);
@@ -37,9 +37,9 @@ namespace ConsoleApp1
             while (reader.Read())
             {
 
-                ids.Add(reader.ToString());
+                ids.Add(reader.GetString(0));
             }
-            if (ids.Contains(u))
+            if (ids.Contains("PK" + u))
             {
                 //if this triggers, somehow we forgot about a UID and we have to generate another UID to be safe.
                 return GetUID();

@@ -33,4 +33,12 @@ public class ProgramTests
         Assert.Equal(1L, Sql("SELECT COUNT(*) FROM pkdata WHERE ID = @id", "PKtest-y"));
         Assert.Equal(403 & 255, Run("del").Item1); // a Linux exit status keeps the low byte: 147
     }
+
+    [Fact]
+    public void InsPrintsANewKey()
+    {
+        var (code, output) = Run("ins");
+        Assert.Equal(0, code);
+        Assert.Matches("^PK(-?[0-9]+){4}$", output);
+    }
 }
