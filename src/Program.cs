@@ -39,6 +39,7 @@ namespace ConsoleApp1
 
                 ids.Add(reader.GetString(0));
             }
+            myConnection.Close();
             if (ids.Contains("PK" + u))
             {
                 //if this triggers, somehow we forgot about a UID and we have to generate another UID to be safe.
@@ -49,12 +50,12 @@ namespace ConsoleApp1
         static void Main()
         {
             // Index 0 is the program path, so index 1 is the first user argument; running with no
-            // argument throws here, outside any handler.
-            if (Environment.GetCommandLineArgs()[1] == "ins")
+            // argument does nothing.
+            if (Environment.GetCommandLineArgs().ElementAtOrDefault(1) == "ins")
             {
                 Console.Write(GetUID());
             }
-            else if (Environment.GetCommandLineArgs()[1] == "del")
+            else if (Environment.GetCommandLineArgs().ElementAtOrDefault(1) == "del")
             {
                 try
                 {
